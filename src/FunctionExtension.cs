@@ -18,8 +18,8 @@ public static class FunctionExtension
     }
     public static Color TryParseColorString(this string colorString)
     {
-        Color result = Color.white;
-        return result;
+        Color result;
+        return ColorUtility.TryParseHtmlString(colorString, out result) ? result : Color.white;
     }
     /// <summary>
     /// Color is a struct, so the whole value is rebuilt with the old RGB and reassigned.

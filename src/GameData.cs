@@ -4,7 +4,7 @@ public class GameData : SingletonClass<GameData> {
 	public int currentLevel;
 
 	//currentUnlockLevel
-	private int _currentUnlockLevel;
+	private int _currentUnlockLevel = PlayerPrefs.GetInt("Level", 1);
 	/// <summary>
 	/// Every set is written to PlayerPrefs at once, so the unlock level persists across sessions.
 	/// </summary>

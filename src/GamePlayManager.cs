@@ -317,7 +317,7 @@ public class GamePlayManager : MonoBehaviour {
 
 	public void KillPlayer()
 	{
-		GameEvent.OnPlayerStatusChange.Instance.LifeAdd = 1;
+		GameEvent.OnPlayerStatusChange.Instance.LifeAdd = -1;
 		GameEvent.OnPlayerStatusChange.Instance.ScoreAdd = 0;
 		GameUtils.RaiseMessage (GameEvent.OnPlayerStatusChange.Instance);
 		StopBuffPlayer ();

@@ -35,6 +35,10 @@ public class InputHandler : MonoBehaviour
         {
             MainActionButtonPressed();
         }
+        if (Input.GetMouseButtonUp(0) && !EventSystem.current.IsPointerOverGameObject())
+        {
+            MainActionButtonUp();
+        }
     }
 
     private void MainActionButtonPressed()

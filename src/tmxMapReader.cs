@@ -116,7 +116,7 @@ public class tmxMapReader : MonoBehaviour {
     List<LayerProxy> layers = new List<LayerProxy>();
 	List<ObjectGroupData> objectGroups = new List<ObjectGroupData>();
 
-	Type zlibType;
+	Type zlibType = typeof(zlib.ZOutputStream);
 
     private Vector3 maproot;
 

@@ -1,0 +1,9 @@
+/// <summary>
+/// Install state of a promoted app; 0 means nothing recorded yet.
+/// </summary>
+public enum AppInstallSate
+{
+    NONE,
+    DOWNLOADING,
+    INSTALLED
+}

@@ -1,0 +1,5 @@
+public enum PlayerSize
+{
+    SMALL,
+    BIG
+}

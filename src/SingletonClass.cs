@@ -1,0 +1,19 @@
+/// <summary>
+/// Plain (non-MonoBehaviour) singleton, made on first use.
+/// </summary>
+public class SingletonClass<T> where T : class, new()
+{
+    private static T _instance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = new T();
+            }
+            return _instance;
+        }
+    }
+}
