@@ -44,6 +44,11 @@ public class PlayTests
         return One(name).GetComponent<Text>().text;
     }
 
+    static tmxMapReader map()
+    {
+        return Object.FindObjectOfType<tmxMapReader>();
+    }
+
     static MainCharacterController Ball
     {
         get { return gm.mainChar; }
@@ -98,7 +103,6 @@ public class PlayTests
     [Fact]
     public void J13_LevelsBuildTilesObjectsAndHeader()
     {
-        var map = new System.Func<tmxMapReader>(Object.FindObjectOfType<tmxMapReader>);
         // xml: 65 ground tiles; the StartPoint's size; two upright rings.
         Open(1);
         Assert.Equal(65, map().getAllLayer("ground").childCount);
@@ -106,8 +110,7 @@ public class PlayTests
         Assert.Equal(PlayerSize.SMALL, Ball.playerSize);
         Assert.Equal(2, gm.RingNumber);
         Assert.Equal(new[] { "Level 1", "X888888888", "0000000", "X2" }, new[] { Text("LevelName"), Text("Life"), Text("Score"), Text("RingCount") });
-        Assert.Equal(new[] { "CheckPoint size 1-1", "Gate size 1-1", "Life size 1-1", "Thorn size 1-1" },
-            new[] { "CheckPoint", "Gate", "Life", "Thorn" }.Select(n => All(n + " size 1-1").Single().name));
+        Assert.All(new[] { "CheckPoint", "Gate", "Life", "Thorn" }, n => Assert.Single(All(n + " size 1-1")));
         Assert.Equal(0, map().TilePolygon.pathCount);
         Assert.Equal(new[] { 8.39f, 14.61f }, new[] { gm.cam.minX, gm.cam.maxX }.Select(v => Mathf.Round(v * 100) / 100));
 
@@ -121,8 +124,7 @@ public class PlayTests
         Assert.All(rings, r => Assert.Equal(90, r.transform.rotation.eulerAngles.z, 1));
         Assert.Equal(new[] { 0, 11 }, rings.Select(r => r.layer).OrderBy(l => l));
         Assert.Equal(new[] { 90f, 180, 270 }, All("Thorn size 1-1").Select(t => Mathf.Round(t.transform.rotation.eulerAngles.z)).OrderBy(z => z));
-        Assert.Equal(new[] { "Deflater", "GravityPower", "JumpPower", "Pumper", "SpeedBuff", "SpeedUp" },
-            new[] { "Deflater", "GravityPower", "JumpPower", "Pumper", "SpeedBuff", "SpeedUp" }.Where(n => All(n + " size 1-1").Length == 1));
+        Assert.All(new[] { "Deflater", "GravityPower", "JumpPower", "Pumper", "SpeedBuff", "SpeedUp" }, n => Assert.Single(All(n + " size 1-1")));
 
         // base64 + zlib: water, SubWater copies over 3x2 cells, DThorn areas and their thorns, the tile polylines.
         Open(3);
@@ -191,7 +193,7 @@ public class PlayTests
         Assert.Equal(Color.gray, ring.GetComponent<SpriteRenderer>().color);
         Put(11, -6.5f);
         F(2);
-        Assert.Equal(1000, gm.Score);
+        Assert.Equal((1000, "lit"), (gm.Score, One("CheckPoint size 1-1").GetComponent<SpriteRenderer>().sprite.name));
         Near(new Vector3(11, -6.5f, 0), gm.currentCheckPoint);
         Put(19, -6.5f);
         F(2);
@@ -368,11 +370,12 @@ public class PlayTests
         F(3);
         Assert.True(Ball.myBody.velocity.y > 5);
 
-        var map = Object.FindObjectOfType<tmxMapReader>();
-        Assert.Equal(new Vector3(3, -2, 0), map.GetPosByMapGrid(3, 2));
-        Assert.Equal(7, map.getTransformByObjectName("items").Count);
-        Assert.Empty(map.getTransformByObjectName("none"));
-        Assert.Equal(65, map.getAllLayer("ground").childCount);
-        Assert.Null(map.getAllLayer("blue"));
+        Near(new Vector3(3, -2, 0), map().GetPosByMapGrid(3, 2));
+        var cells = map().getTransformByObjectName("items");
+        Assert.Equal(7, cells.Count);
+        Near(new Vector3(2, -6, 0), cells[0]);
+        Assert.Empty(map().getTransformByObjectName("none"));
+        Assert.Equal(65, map().getAllLayer("ground").childCount);
+        Assert.Null(map().getAllLayer("blue"));
     }
 }
