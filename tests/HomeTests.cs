@@ -58,6 +58,9 @@ public class HomeTests
         var app = DataManager.GetCachedAds().Single();
         Assert.Equal(("n", "u", 2, 5), (app.Name, app.URL, app.zOrder, app.Gold));
 
+        // The kick is timed from the scene's start, whatever the answers took.
+        TestHost.Start();
+        ui = Home();
         float before = 0, after = 0;
         TestHost.FramesUntil(() => { before = Mathf.Max(before, ui.ball.velocity.y); return Time.time > 2.9f; });
         TestHost.FramesUntil(() => { after = Mathf.Max(after, ui.ball.velocity.y); return Time.time > 3.4f; });

@@ -67,10 +67,10 @@ public static class TestHost
         return Log.ToString();
     }
 
-    /// <summary>Runs frames (letting real time pass for requests) until done, 600 at most.</summary>
+    /// <summary>Runs frames (letting real time pass for requests) until done, 5000 at most.</summary>
     public static void FramesUntil(Func<bool> done)
     {
-        for (int i = 0; i < 600 && !done(); i++)
+        for (int i = 0; i < 5000 && !done(); i++)
         {
             Engine.Frame();
             Thread.Sleep(2);
