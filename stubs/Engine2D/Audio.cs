@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1;
         bool playing;
         bool paused;
 
@@ -54,7 +53,7 @@ namespace UnityEngine
         {
             if (c != null)
             {
-                System.Console.WriteLine("sound: " + c.name);
+                Engine.Print("sound: " + c.name);
             }
         }
     }

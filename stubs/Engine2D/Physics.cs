@@ -7,8 +7,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider;
-        public Vector2 point;
-        public float distance;
     }
 
     public class Collision2D
@@ -145,8 +143,6 @@ namespace UnityEngine
                 {
                     best = t0;
                     hit.collider = c;
-                    hit.distance = t0;
-                    hit.point = origin + d * t0;
                 }
             }
             return hit;

@@ -18,7 +18,6 @@ namespace UnityEngine
     {
         public Texture2D texture;
         public Rect rect;
-        public Vector2 pivot;
         public float pixelsPerUnit = 100;
 
         public Bounds bounds
@@ -28,7 +27,7 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+            return new Sprite { texture = texture, rect = rect, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
         }
     }
 
@@ -36,11 +35,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         [System.NonSerialized] bool seen;
-
-        public bool isVisible
-        {
-            get { return seen; }
-        }
 
         public virtual Bounds bounds
         {

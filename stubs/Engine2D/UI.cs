@@ -16,10 +16,6 @@ namespace UnityEngine.Events
             calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            calls.Remove(call);
-        }
 
         public void Invoke()
         {
@@ -39,10 +35,6 @@ namespace UnityEngine.Events
             calls.Add(call);
         }
 
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            calls.Remove(call);
-        }
 
         public void Invoke(T0 arg0)
         {
