@@ -4,6 +4,5 @@
 public enum AppInstallSate
 {
     NONE,
-    DOWNLOADING,
     INSTALLED
 }
