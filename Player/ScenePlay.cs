@@ -26,6 +26,7 @@ namespace BouncePlayer
             levels.LevelAssets = assets.ToArray();
 
             var gm = Build.Add<GamePlayManager>(Build.Obj("GamePlay"));
+            gm.LifeNum = 3;
             var canvas = Build.Obj("Canvas").transform;
             var header = Build.Add<UIGameHeader>(Build.Obj("Header", canvas));
             header.UI_text_ringCount = Build.Text("RingCount", header.transform);
@@ -76,9 +77,9 @@ namespace BouncePlayer
             gm.cam.debugPrefab = Engine.NewPrefab("CamBound");
             Build.Add<CameraScale>(cam);
 
-            // A mover of the scene itself, above the map: it starts sliding 3 s in and turns back at ground.
+            // A mover of the scene itself, near the right wall of every map: it starts sliding 3 s in and turns back at ground.
             var auto = Build.Obj("AutoThorn");
-            auto.transform.position = new Vector3(6, 3, 0);
+            auto.transform.position = new Vector3(21, -3, 0);
             Build.Add<SpriteRenderer>(auto).sprite = small;
             Build.Add<BoxCollider2D>(auto).isTrigger = true;
             var autoThorn = Build.Add<ItemMapDThorn>(auto);

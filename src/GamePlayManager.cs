@@ -326,7 +326,7 @@ public class GamePlayManager : MonoBehaviour {
 		} else {
 			mainChar.setV (Vector2.zero);
 			mainChar.setAV (0);
-			StartCoroutine(DoKillPlayer());
+			StartCoroutine(DoFailGame());
 		}
 	}
 

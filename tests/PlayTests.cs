@@ -109,7 +109,7 @@ public class PlayTests
         Near(new Vector3(2, -6.5f, 0), One("StartPoint size 1-1").transform.position);
         Assert.Equal(PlayerSize.SMALL, Ball.playerSize);
         Assert.Equal(2, gm.RingNumber);
-        Assert.Equal(new[] { "Level 1", "X888888888", "0000000", "X2" }, new[] { Text("LevelName"), Text("Life"), Text("Score"), Text("RingCount") });
+        Assert.Equal(new[] { "Level 1", "X3", "0000000", "X2" }, new[] { Text("LevelName"), Text("Life"), Text("Score"), Text("RingCount") });
         Assert.All(new[] { "CheckPoint", "Gate", "Life", "Thorn" }, n => Assert.Single(All(n + " size 1-1")));
         Assert.Equal(0, map().TilePolygon.pathCount);
         Assert.Equal(new[] { 8.39f, 14.61f }, new[] { gm.cam.minX, gm.cam.maxX }.Select(v => Mathf.Round(v * 100) / 100));
@@ -197,7 +197,7 @@ public class PlayTests
         Near(new Vector3(11, -6.5f, 0), gm.currentCheckPoint);
         Put(19, -6.5f);
         F(2);
-        Assert.Equal((2000, 888888889, "X888888889"), (gm.Score, gm.LifeNum, Text("Life")));
+        Assert.Equal((2000, 4, "X4"), (gm.Score, gm.LifeNum, Text("Life")));
         F(1);
         Assert.Empty(All("Life size 1-1"));
         OpenGateAndWin("Gate size 1-1");
@@ -216,7 +216,7 @@ public class PlayTests
         Put(thorn.transform.position.x, -6.5f);
         F(2);
         Assert.False(Ball.gameObject.activeSelf);
-        Assert.Equal((888888887, 2), (gm.LifeNum, gm.StarNum));
+        Assert.Equal((2, 2), (gm.LifeNum, gm.StarNum));
         F(100);
         Assert.Equal((true, PlayerSize.SMALL, PlayerStatus.LIVE), (Ball.gameObject.activeSelf, Ball.playerSize, Ball.playerStatus));
         Near(new Vector3(10, -6.75f, 0), Ball.transform.position);
@@ -309,18 +309,28 @@ public class PlayTests
     }
 
     [Fact]
-    public void J17_RebornRestoresALifeAndRespawns()
+    public void J17_LastLifeOpensTheFailPanelAndRebornRespawns()
     {
+        // Three deaths on the thorn: the last life gone opens the fail panel; Reborn gives one back at the checkpoint.
         Open(1);
-        gm.LifeNum = 0;
-        gm.uiMainGameMenu.ShowFailPanel();
-        Time.timeScale = 0;
-        Put(15, 0);
+        Put(11, -6.5f);
+        F(2);
+        var thorn = One("Thorn size 1-1").transform.position;
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.False(gm.uiMainGameMenu.failPanel.activeSelf);
+            Put(thorn.x, thorn.y);
+            F(70);
+        }
+        Assert.Equal(("X0", true), (Text("Life"), gm.uiMainGameMenu.failPanel.activeSelf));
         Host.Exec("click Reborn");
-        Assert.Equal((1, "X1", 1f, false), (gm.LifeNum, Text("Life"), Time.timeScale, gm.uiMainGameMenu.failPanel.activeSelf));
+        Assert.Equal(("X1", false), (Text("Life"), gm.uiMainGameMenu.failPanel.activeSelf));
         F(100);
         Assert.Equal(PlayerStatus.LIVE, Ball.playerStatus);
-        Near(new Vector3(2, -6.75f, 0), Ball.transform.position);
+        Near(new Vector3(11, -6.75f, 0), Ball.transform.position);
+        Put(19, -6.5f);
+        F(2);
+        Assert.Equal("X2", Text("Life"));
     }
 
     [Fact]
@@ -332,7 +342,7 @@ public class PlayTests
         Open(1, false);
         Assert.Equal(1.7777778f, Camera.main.aspect, 4);
         var auto = One("AutoThorn").transform;
-        Assert.Equal(6, auto.position.x);
+        Assert.Equal(21, auto.position.x);
 
         var life = One("Life size 1-1");
         var tween = life.GetComponent<DOTweenAnimation>();
@@ -346,7 +356,13 @@ public class PlayTests
 
         gm.uiMainGameMenu.ShowFailPanel();
         Assert.Contains("sound: click", TestHost.Output(() => Host.Exec("click Reborn")));
-        Assert.True(auto.position.x > 6.3f, "" + auto.position.x);
+        float far = 0;
+        for (int i = 0; i < 300; i++)
+        {
+            Engine.Frame();
+            far = Mathf.Max(far, auto.position.x);
+        }
+        Assert.True(far > 21.8f && auto.position.x < 21, far + " " + auto.position.x);
     }
 
     [Fact]
