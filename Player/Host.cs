@@ -16,17 +16,12 @@ namespace BouncePlayer
         {
             Engine.Reset();
             Engine.LayerNames = new string[32];
-            Engine.LayerNames[0] = "Default";
-            Engine.LayerNames[1] = "TransparentFX";
-            Engine.LayerNames[2] = "Ignore Raycast";
             Engine.LayerNames[4] = "Water";
-            Engine.LayerNames[5] = "UI";
             Engine.LayerNames[8] = "Ground";
             Engine.LayerNames[9] = "SmallPlayer";
             Engine.LayerNames[10] = "BigPlayer";
             Engine.LayerNames[11] = "SmallRing";
             Engine.LayerNames[12] = "Obstacle";
-            Physics2D.gravity = new Vector2(0, -9.81f);
             Screen.width = 1280;
             Screen.height = 720;
             PlayerPrefs.Load(prefsFile);

@@ -25,7 +25,6 @@ namespace BouncePlayer
             var ball = Build.Add<Rigidbody2D>(ballGo);
 
             var canvas = Build.Obj("Canvas");
-            canvas.layer = 5;
             var ui = Build.Add<UIHome>(canvas);
             ui.ball = ball;
             ui.easeType = Ease.OutQuad;

@@ -302,9 +302,7 @@ public class DataManager
     }
     public static bool Music()
     {
-        // This reads OFF_MUSIC, a different key from MUSIC_KEY used by GetMusic and SetMusic. Both
-        // default to 1.
-        return PlayerPrefs.GetInt(OFF_MUSIC, 1) == 1 ? true : false;
+        return PlayerPrefs.GetInt(MUSIC_KEY, 1) == 1 ? true : false;
     }
 
     public static void MinusCoin(int coin)

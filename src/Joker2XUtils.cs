@@ -21,7 +21,7 @@ public class Joker2XUtils {
 			}
 			else
 			{
-				s = string.Empty+(int)(temp*100)/100f+"M";
+				s = string.Empty+chip/(M/100)/100f+"M";
 			}
 		}
 		else

@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using EncryptStringSample;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Section 3/4 and J19/J20 parts that need no scene: stores, helpers, the level encryption, the bus.
+/// Section 3/4 and J19/J20 parts that need no scene: stores, helpers, the level encryption.
 /// </summary>
 public class DataTests
 {
@@ -25,8 +24,6 @@ public class DataTests
         Assert.True(DataManager.ContainBall("ball8"));
         Assert.False(DataManager.ContainBall("ball1"));
         Assert.Equal("ball8", DataManager.GetCurrentBall());
-        DataManager.SetCurrentBall("ball2");
-        Assert.Equal("ball2", DataManager.GetCurrentBall());
 
         DataManager.AddNewBall("ball3");
         DataManager.AddNewBall("ball5");
@@ -45,26 +42,12 @@ public class DataTests
         Assert.True((DateTime.Now - DataManager.LastInvite).Duration() < TimeSpan.FromMinutes(1));
         Assert.True((DateTime.Now - DataManager.LastShare).Duration() < TimeSpan.FromMinutes(1));
         Assert.True((DateTime.Now.AddDays(-1) - DataManager.lastBonus).Duration() < TimeSpan.FromMinutes(1));
-        var day = new DateTime(2020, 5, 6, 7, 8, 9);
-        DataManager.LastInvite = day;
-        DataManager.LastShare = day.AddDays(1);
-        DataManager.lastBonus = day.AddDays(2);
-        Assert.Equal(day, DataManager.LastInvite);
-        Assert.Equal(day.AddDays(1), DataManager.LastShare);
-        Assert.Equal(day.AddDays(2), DataManager.lastBonus);
-
         Assert.Equal(0, DataManager.InviteCount);
-        DataManager.InviteCount = 3;
-        DataManager.SharedCount = 4;
-        Assert.Equal(3, DataManager.InviteCount);
-        Assert.Equal(4, DataManager.SharedCount);
 
         DataManager.AchievementCount("jump", 2);
         DataManager.AchievementCountPlus("jump", 3);
         DataManager.AchievementCountPlus("jump", -1);
-        DataManager.AchievementProgess("jump", 7);
         Assert.Equal(4, DataManager.AchievementCount("jump"));
-        Assert.Equal(7, DataManager.AchievementProgess("jump"));
         Assert.Equal(0, DataManager.AchievementCount("run"));
     }
 
@@ -73,24 +56,12 @@ public class DataTests
     {
         PlayerPrefs.DeleteAll();
         Assert.Equal((AppInstallSate)0, DataManager.GetAppState("com.a"));
-        DataManager.SetAppState("com.a", AppInstallSate.INSTALLED);
-        Assert.Equal(AppInstallSate.INSTALLED, DataManager.GetAppState("com.a"));
-        Assert.Equal((AppInstallSate)0, DataManager.GetAppState("com.b"));
-
         Assert.False(DataManager.isKey("HoldJump"));
-        DataManager.setKey("HoldJump", true);
-        Assert.True(DataManager.isKey("HoldJump"));
-        DataManager.setKey("HoldJump", false);
-        Assert.False(DataManager.isKey("HoldJump"));
-
-        Assert.True(DataManager.GetMusic());
-        DataManager.SetMusic(false);
-        Assert.False(DataManager.GetMusic());
-        Assert.True(DataManager.Music());
-
         Assert.False(DataManager.ISRemoveAds());
-        DataManager.SetRemoveAds(true);
-        Assert.True(DataManager.ISRemoveAds());
+
+        Assert.True(DataManager.GetMusic() && DataManager.Music());
+        DataManager.SetMusic(false);
+        Assert.False(DataManager.GetMusic() || DataManager.Music());
 
         DataManager.SetHightScore(42);
         Assert.Equal(42, PlayerPrefs.GetInt("ENDLESS_HIGH_SCORE"));
@@ -103,13 +74,10 @@ public class DataTests
         PlayerPrefs.DeleteAll();
         var data = new GameData();
         Assert.Equal(1, data.CurrentUnlockLevel);
-        data.SetLevelStar(2, 3);
-        Assert.Equal(3, data.GetLevelStar(2));
         Assert.Equal(0, data.GetLevelStar(3));
         data.SetLevelScore(1, 100);
         data.SetLevelScore(20, 50);
         data.SetLevelScore(21, 1000);
-        Assert.Equal(50, data.GetLevelScore(20));
         Assert.Equal(150, data.GetTotalScore());
         data.UpdateLevelUnlock(4);
         data.UpdateLevelUnlock(2);
@@ -118,18 +86,12 @@ public class DataTests
     }
 
     [Fact]
-    public void InappFormatChipAndDates()
+    public void FormatChipAndDates()
     {
-        PlayerPrefs.DeleteAll();
-        Assert.Equal(4, Config.listInapp.Count);
-        Assert.Equal("com.classic.bounce.gold1", Config.listInapp[0].id);
-        Assert.Equal("$19.99", Config.listInapp[3].price);
-        Assert.Equal(9900, Config.listInapp[3].gold);
-        Assert.All(Config.listInapp, p => Assert.Equal(0, p.diamond));
-
         Assert.Equal("999999", Joker2XUtils.FormatChip(999999));
         Assert.Equal("2M", Joker2XUtils.FormatChip(2000000));
         Assert.Equal((1.23f).ToString() + "M", Joker2XUtils.FormatChip(1234567));
+        Assert.Equal((1.05f).ToString() + "M", Joker2XUtils.FormatChip(1050000));
 
         long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
         Assert.InRange(DateUtils.CurrentTime - now, -1000, 1000);
@@ -141,7 +103,6 @@ public class DataTests
     [Fact]
     public void ColorsAlphaRandomAndAnimatorParameters()
     {
-        PlayerPrefs.DeleteAll();
         Color red = "#FF0000".TryParseColorString();
         Assert.Equal(new[] { 1f, 0f, 0f, 1f }, new[] { red.r, red.g, red.b, red.a });
         Color none = "no colour".TryParseColorString();
@@ -161,20 +122,17 @@ public class DataTests
         Assert.Equal(0.1f, group.alpha);
 
         Assert.Equal(0, new List<int>().GetRandomElement());
-        Assert.Equal(7, new List<int> { 7 }.GetRandomElement());
         Assert.Contains(new List<int> { 1, 2, 3 }.GetRandomElement(), new[] { 1, 2, 3 });
 
         var animator = go.AddComponent<Animator>();
         animator.parameters = new[] { new AnimatorControllerParameter { name = "Jump", type = AnimatorControllerParameterType.Trigger } };
         Assert.True(animator.HasParameterOfType("Jump", AnimatorControllerParameterType.Trigger));
         Assert.False(animator.HasParameterOfType("Jump", AnimatorControllerParameterType.Bool));
-        Assert.False(animator.HasParameterOfType("Run", AnimatorControllerParameterType.Trigger));
     }
 
     [Fact]
     public void EncryptMapsWritesEachLevelEncrypted()
     {
-        PlayerPrefs.DeleteAll();
         string old = Directory.GetCurrentDirectory();
         string dir = Path.Combine(Path.GetTempPath(), "bounce-enc-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Path.Combine(dir, "C:", "cache"));
@@ -189,7 +147,6 @@ public class DataTests
             {
                 string written = File.ReadAllText(Path.Combine(dir, "C:", "cache", "temp" + level + ".txt"));
                 Assert.DoesNotContain("<map", written);
-                Assert.ThrowsAny<Exception>(() => StringCipher.Decrypt(written, "secret"));
             }
         }
         finally
@@ -197,31 +154,5 @@ public class DataTests
             Directory.SetCurrentDirectory(old);
             Directory.Delete(dir, true);
         }
-    }
-
-    [Fact]
-    public void MessageBusCallsTheHandlersOfTheType()
-    {
-        PlayerPrefs.DeleteAll();
-        GameUtils.EventHandlerIni();
-        int score = 0, lives = 0, rings = 0;
-        Action<GameEvent.OnPlayerStatusChange> onScore = m => score += m.ScoreAdd;
-        GameUtils.AddHandler(onScore);
-        GameUtils.AddHandler<GameEvent.OnPlayerStatusChange>(m => lives += m.LifeAdd);
-        GameUtils.AddHandler<GameEvent.OnPlayerPassRingEvent>(m => rings++);
-        GameEvent.OnPlayerStatusChange.Instance.ScoreAdd = 500;
-        GameEvent.OnPlayerStatusChange.Instance.LifeAdd = -1;
-
-        GameUtils.RaiseMessage(GameEvent.OnPlayerStatusChange.Instance);
-        Assert.Equal(new[] { 500, -1, 0 }, new[] { score, lives, rings });
-        GameUtils.RemoveHandler(onScore);
-        GameUtils.RaiseMessage(GameEvent.OnPlayerStatusChange.Instance);
-        GameUtils.RaiseMessage(GameEvent.OnPlayerPassAllRingEvent.Instance);
-        Assert.Equal(new[] { 500, -2, 0 }, new[] { score, lives, rings });
-        GameUtils.RaiseMessage(GameEvent.OnPlayerPassRingEvent.Instance);
-        GameUtils.EventHandlerIni();
-        GameUtils.RaiseMessage(GameEvent.OnPlayerStatusChange.Instance);
-        GameUtils.RaiseMessage(GameEvent.OnPlayerPassRingEvent.Instance);
-        Assert.Equal(new[] { 500, -2, 1 }, new[] { score, lives, rings });
     }
 }

@@ -93,7 +93,7 @@ namespace UnityEngine
 
     // A GET started at once in the background (through the machine's proxy settings); a coroutine yielding it
     // resumes when isDone. error is null on success, the message otherwise (also for a non-2xx status).
-    public class WWW : IDisposable
+    public class WWW
     {
         volatile bool done;
 
@@ -123,10 +123,6 @@ namespace UnityEngine
                 error = e.Message;
             }
             done = true;
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

@@ -451,20 +451,14 @@ namespace UnityEngine
         // ---- Instantiate: copies the hierarchy and the components' fields; references into the copied
         // hierarchy point at the copies. The copy is a scene object, awoken at once.
 
-        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
+        internal static Object Clone(Object original, Vector3 position, Quaternion rotation)
         {
-            var src = original as GameObject ?? (original as Component)?.go;
-            if (src == null)
-            {
-                var copy = original.Copy();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            var src = original as GameObject ?? ((Component)original).go;
             var map = new Dictionary<Object, Object>();
             var root = CloneTree(src, null, map);
             root.name = src.name + "(Clone)";
-            root.transform.lp = position ?? src.transform.position;
-            root.transform.lr = rotation ?? src.transform.rotation;
+            root.transform.lp = position;
+            root.transform.lr = rotation;
             foreach (var pair in map)
             {
                 if (pair.Key is Component c && !(c is Transform))

@@ -172,11 +172,7 @@ namespace UnityEngine
             extents = size * 0.5f;
         }
 
-        public Vector3 size
-        {
-            get { return extents * 2; }
-            set { extents = value * 0.5f; }
-        }
+        public Vector3 size => extents * 2;
 
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
@@ -193,7 +189,6 @@ namespace UnityEngine
         public const float Deg2Rad = (float)Math.PI / 180;
 
         public static float Abs(float f) => Math.Abs(f);
-        public static int Abs(int i) => Math.Abs(i);
         public static float Sign(float f) => f >= 0 ? 1 : -1;
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Min(float a, float b) => a < b ? a : b;
@@ -208,7 +203,6 @@ namespace UnityEngine
 
         // max excluded
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
 
     public struct LayerMask

@@ -28,17 +28,11 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
-
         public override bool Equals(object o) => ReferenceEquals(this, o);
 
         public override int GetHashCode() => base.GetHashCode();
 
         public override string ToString() => name + " (" + GetType().FullName + ")";
-
-        internal Object Copy() => (Object)MemberwiseClone();
-
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null);
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, position, rotation);
 
@@ -214,11 +208,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => go.GetComponent<T>();
 
-        public Component GetComponent(Type type) => go.GetComponent(type);
-
         public T[] GetComponents<T>() => go.GetComponents<T>();
-
-        public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
     }
@@ -280,11 +270,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             Engine.StopCoroutines(this, c => c.routine == routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Engine.StopCoroutines(this, c => c == routine);
         }
 
         // Calls the method of that name after `time` seconds of scaled time.

@@ -12,7 +12,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject;
-        public Collider2D collider;
     }
 
     public class Rigidbody2D : Component
@@ -271,8 +270,8 @@ namespace UnityEngine
                 else
                 {
                     string m = first ? "OnCollisionEnter2D" : "OnCollisionStay2D";
-                    Notify(a, m, new Collision2D { gameObject = b.gameObject, collider = b });
-                    Notify(b, m, new Collision2D { gameObject = a.gameObject, collider = a });
+                    Notify(a, m, new Collision2D { gameObject = b.gameObject });
+                    Notify(b, m, new Collision2D { gameObject = a.gameObject });
                 }
             }
             foreach (var p in old)

@@ -10,7 +10,7 @@ namespace DG.Tweening
     public delegate void DOSetter<in T>(T pNewValue);
 
     // Kept for the callers; every tween here runs linearly whatever its ease.
-    public enum Ease { Unset, Linear, OutQuad }
+    public enum Ease { OutQuad }
 
     public class Tweener
     {

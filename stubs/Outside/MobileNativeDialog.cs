@@ -1,7 +1,7 @@
 // Stand-in for a native pop-up dialog (MobileNativeDialog): prints itself and waits for the host to press a button.
 using System;
 
-public enum MNDialogResult { YES, NO, CLOSED, RATED, REMIND, DECLINED }
+public enum MNDialogResult { YES, NO, RATED, REMIND, DECLINED }
 
 public class MobileNativeDialog
 {
