@@ -84,6 +84,7 @@ namespace BouncePlayer
             Build.Add<BoxCollider2D>(auto).isTrigger = true;
             var autoThorn = Build.Add<ItemMapDThorn>(auto);
             autoThorn.AutoPlay = true;
+            autoThorn.delay = 3;
             autoThorn.myMoveType = ItemMapDThorn.MoveType.horizon;
             autoThorn.ChangeDirectLayerChecker = gm.ground_layers;
 

@@ -164,10 +164,10 @@ public class GamePlayManager : MonoBehaviour {
 	#region Speed UP Player Time
 	//-----------------EFFECT TIME----------
 	public void SpeedUpPlayer(){
-		// Only one timed effect runs at a time; starting a new one stops the previous coroutine
-		// first.
+		// Only one timed effect runs at a time; starting a new one stops the previous one first
+		// and resets its effect.
 		if (IEEffect != null) {
-			StopCoroutine (IEEffect);
+			StopBuffPlayer ();
 		}
 		IEEffect = DoSpeedUpPlayer ();
 		StartCoroutine (IEEffect);
@@ -176,7 +176,7 @@ public class GamePlayManager : MonoBehaviour {
 	IEnumerator IEEffect;
 	public void BuffPlayer(ItemMapPlaylerBuff.BuffType buffType, float buffTime, Color BarColor){
 		if (IEEffect != null) {
-			StopCoroutine (IEEffect);
+			StopBuffPlayer ();
 		}
 		IEEffect = DoBuffPlayer (buffType, buffTime,BarColor);
 		StartCoroutine (IEEffect);

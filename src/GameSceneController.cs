@@ -353,7 +353,7 @@ public class GameSceneController : BaseGameScene
         p.transform.position = position;
         p.transform.SetParent(_levelContainer);
         p.SetActive(true);
-        color.a = 150f;
+        color.a = 150f / 255f;
         p.GetComponent<ParticleSystem>().startColor = color;
     }
 

@@ -26,7 +26,7 @@ public class ItemMapDThorn : MonoBehaviour {
 		// Offset from pivot to collider centre, so rays start at the centre.
 		offsetPos = transform.position - myBound.center;
 		if (AutoPlay) {
-			Ini (string.Empty, 3);
+			Ini (string.Empty, delay);
 		}
 	}
 	public void Ini(string moveType, float delay)
@@ -62,8 +62,8 @@ public class ItemMapDThorn : MonoBehaviour {
 	void Update()
 	{
 		transform.position += moveVector;
-		// The ray length uses the height for both axes.
-		hit = Physics2D.Raycast (transform.position - offsetPos, moveVector, mySize.y / 2 + 0.1f, ChangeDirectLayerChecker);
+		// The ray reaches 0.1 past the collider's edge on the axis it moves along.
+		hit = Physics2D.Raycast (transform.position - offsetPos, moveVector, (myMoveType == MoveType.vertical ? mySize.y : mySize.x) / 2 + 0.1f, ChangeDirectLayerChecker);
 		if (hit.collider != null) {
 			moveVector*=-1;
 		}

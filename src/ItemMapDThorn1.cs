@@ -25,7 +25,7 @@ public class ItemMapDThorn1 : MonoBehaviour {
 		mySize = myBound.size;
 		offsetPos = transform.position - myBound.center;
 		if (AutoPlay) {
-			Ini (string.Empty, 3);
+			Ini (string.Empty, delay);
 		}
 	}
 	public void Ini(string moveType, float delay)

@@ -16,6 +16,7 @@ public class ItemMapGate : ItemMapInterface {
 	private bool ft;
 	// Use this for initialization
 	void Start () {
+		myrender = GetComponent<SpriteRenderer> ();
 		gateTexture = gateRender.sprite.texture;
 		myColl = GetComponent<BoxCollider2D> ();
 		// Solid until opened; isTrigger marks the gate as open.

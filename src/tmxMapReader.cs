@@ -605,6 +605,11 @@ public class tmxMapReader : MonoBehaviour {
                                     objectLoadTemp.name = od.name + " size " + od.widthByCell + "-" + od.heightByCell;
                                 }
                             }
+                            else if (od.name != "StartPoint")
+                            {
+                                // No prefab: nothing is spawned, turned or counted (StartPoint's comes from the default prefab).
+                                objectLoadTemp = null;
+                            }
                         }
 
 
@@ -643,19 +648,22 @@ public class tmxMapReader : MonoBehaviour {
                                 Debug.Log(od.x + "-" + od.y);
                                 string ddirection = string.Empty;
                                 float ddisntance = 0;
-                                foreach (XmlNode pNode in od.propertyNodeList)
+                                if (od.propertyNodeList != null)
                                 {
-                                    var pName = ReadStringAttribute(pNode, "name", "name");
-                                    var pValue = ReadStringAttribute(pNode, "value", "0");
-                                    if (pName == "direction")
+                                    foreach (XmlNode pNode in od.propertyNodeList)
                                     {
-                                        ddirection = pValue;
-                                    }
-                                    if (pName == "start")
-                                    {
-                                        // Parsed with the invariant culture, so the value uses "."
-                                        // as the decimal point.
-                                        ddisntance = float.Parse(pValue, NumberFormatInfo.InvariantInfo);
+                                        var pName = ReadStringAttribute(pNode, "name", "name");
+                                        var pValue = ReadStringAttribute(pNode, "value", "0");
+                                        if (pName == "direction")
+                                        {
+                                            ddirection = pValue;
+                                        }
+                                        if (pName == "start")
+                                        {
+                                            // Parsed with the invariant culture, so the value uses "."
+                                            // as the decimal point.
+                                            ddisntance = float.Parse(pValue, NumberFormatInfo.InvariantInfo);
+                                        }
                                     }
                                 }
 

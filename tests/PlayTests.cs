@@ -200,8 +200,10 @@ public class PlayTests
         Assert.Equal((2000, 4, "X4"), (gm.Score, gm.LifeNum, Text("Life")));
         F(1);
         Assert.Empty(All("Life size 1-1"));
+        var gate = One("Gate size 1-1").GetComponent<ItemMapGate>();
+        gate.spriteOnEnterPlayer = One("CheckPoint size 1-1").GetComponent<ItemMapCheckPoint>().spriteOnEnterPlayer;
         OpenGateAndWin("Gate size 1-1");
-        Assert.Equal(PlayerStatus.WIN, Ball.playerStatus);
+        Assert.Equal((PlayerStatus.WIN, gate.spriteOnEnterPlayer), (Ball.playerStatus, gate.GetComponent<SpriteRenderer>().sprite));
 
         // A thorn kills: a life and a star lost, back at the checkpoint with the size it had there.
         Open(2);
@@ -254,9 +256,10 @@ public class PlayTests
         Put(21, -0.5f);
         F(2);
         Assert.Equal(-1, Ball.myBody.gravityScale);
-        Put(2, -6.5f);
+        // A speed buff taken while gravity is inverted ends that effect too.
+        Put(13, -6.5f);
         F(80);
-        Assert.Equal((1f, false), (Ball.myBody.gravityScale, gm.SpeedProcessBar.gameObject.activeSelf));
+        Assert.Equal((1f, 3f, false), (Ball.myBody.gravityScale, Ball.MoveRightForce, gm.SpeedProcessBar.gameObject.activeSelf));
 
         // DThorn movers slide out and come back.
         Open(3);
