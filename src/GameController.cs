@@ -27,9 +27,9 @@ public class GameController : MonoBehaviour
                 if (!listBlockResources.ContainsKey(block + string.Empty))
                 {
                     // Block files are read from Resources at RollingBounder/Blocks/<id>. If the
-                    // file is missing, ttt is null and reading .text throws.
-                    ttt = (TextAsset)Resources.Load<TextAsset>("RollingBounder/Blocks/" + block);
-                    blockString = ttt.text;
+                    // file is missing, blockAsset is null and reading .text throws.
+                    blockAsset = Resources.Load<TextAsset>("RollingBounder/Blocks/" + block);
+                    blockString = blockAsset.text;
                     listBlockResources.Add(block + string.Empty, blockString);
                 }
             }
@@ -93,7 +93,7 @@ public class GameController : MonoBehaviour
     string[,] levels;
     int y;
     int x;
-    TextAsset ttt;
+    TextAsset blockAsset;
     int block;
     string[] line;
 
@@ -237,8 +237,8 @@ public class GameController : MonoBehaviour
 
         if (!listBlockResources.ContainsKey(listBlock[block] + string.Empty))
         {
-            ttt = (TextAsset)Resources.Load<TextAsset>("RollingBounder/Blocks/" + listBlock[block]);
-            blockString = ttt.text;
+            blockAsset = Resources.Load<TextAsset>("RollingBounder/Blocks/" + listBlock[block]);
+            blockString = blockAsset.text;
             listBlockResources.Add(listBlock[block] + string.Empty, blockString);
         }
         else
@@ -250,8 +250,8 @@ public class GameController : MonoBehaviour
         // chosen. addedHoldJump limits this to once per controller.
         if (!addedHoldJump && !DataManager.isKey("HoldJump"))
         {
-            ttt = (TextAsset)Resources.Load<TextAsset>("RollingBounder/Blocks/HoldJump");
-            blockString = ttt.text;
+            blockAsset = Resources.Load<TextAsset>("RollingBounder/Blocks/HoldJump");
+            blockString = blockAsset.text;
             addedHoldJump = true;
             Debug.LogError("Hold Jump");
         }
@@ -380,8 +380,8 @@ public class GameController : MonoBehaviour
     int currentNormalCheckPoint = 0;
 
 
-    BaseCharacterController auu;
-    public BaseCharacterController Character { get { return auu; } set { auu = value; } }
+    BaseCharacterController character;
+    public BaseCharacterController Character { get { return character; } set { character = value; } }
 
 
 
