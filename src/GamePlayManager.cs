@@ -272,7 +272,7 @@ public class GamePlayManager : MonoBehaviour {
 		mainChar.Kill ();
 		mainChar.gameObject.SetActive (false);
 		//Kill player
-		GameObject temp = (GameObject)Instantiate (mainCharDeadEffect, mainChar.transform.position, Quaternion.identity);
+		GameObject temp = Instantiate (mainCharDeadEffect, mainChar.transform.position, Quaternion.identity);
 		yield return Yielders.Get(1f);
 		Destroy (temp);
 		mainChar.playerStatus = PlayerStatus.WIN;
@@ -290,7 +290,7 @@ public class GamePlayManager : MonoBehaviour {
 		mainChar.Kill ();
 		mainChar.gameObject.SetActive (false);
 		//Kill player
-		GameObject temp = (GameObject)Instantiate (mainCharDeadEffect, mainChar.transform.position, Quaternion.identity);
+		GameObject temp = Instantiate (mainCharDeadEffect, mainChar.transform.position, Quaternion.identity);
 		yield return Yielders.Get(1f);
 		mainChar.setStatus(PlayerStatus.LIVE);
 		Destroy (temp);

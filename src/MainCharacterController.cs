@@ -91,7 +91,7 @@ public class MainCharacterController : MonoBehaviour
     /// </summary>
     bool OnSurfaceWater()
     {
-        if (Physics2D.Raycast((Vector2)(transform.position + new Vector3(0, mySize.y / 2 + surfaceOffet, 0)), Vector2.up, mySize.y, GamePlayManager.Instance.water_layers).collider == null)
+        if (Physics2D.Raycast(transform.position + new Vector3(0, mySize.y / 2 + surfaceOffet, 0), Vector2.up, mySize.y, GamePlayManager.Instance.water_layers).collider == null)
         {
             Debug.Log("Surface");
             return true;

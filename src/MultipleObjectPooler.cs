@@ -29,7 +29,7 @@ public class MultipleObjectPooler : ObjectPooler
     {
         bool active = prefab.activeSelf;
         prefab.SetActive(false);
-        GameObject copy = (GameObject)Instantiate(prefab, Vector3.zero, Quaternion.identity);
+        GameObject copy = Instantiate(prefab, Vector3.zero, Quaternion.identity);
         prefab.SetActive(active);
         copy.name = prefab.name;
         copy.transform.SetParent(transform);

@@ -490,7 +490,7 @@ public class tmxMapReader : MonoBehaviour {
 
         object zstream = Activator.CreateInstance(zlibType, new object[] { memStream });
 
-        BindingFlags allMethods = (BindingFlags)(BindingFlags.InvokeMethod);
+        BindingFlags allMethods = BindingFlags.InvokeMethod;
         zlibType.InvokeMember("Write", allMethods, null, zstream, new object[] { data, 0, data.Length });
         deflatedBytes = memStream.ToArray();
 
@@ -761,7 +761,7 @@ public class tmxMapReader : MonoBehaviour {
                         int r = i/width;
                         int c = i%width;
 
-                        var ob = (GameObject) Instantiate(mapBuild.prefab, -new Vector3(-(c)*PrefabXSize, (r)*PrefabYSize, 0)*mapScale + startPosToRender.position + new Vector3(0, PrefabYSize/2, 0)*mapScale, Quaternion.identity);
+                        var ob = Instantiate(mapBuild.prefab, -new Vector3(-(c)*PrefabXSize, (r)*PrefabYSize, 0)*mapScale + startPosToRender.position + new Vector3(0, PrefabYSize/2, 0)*mapScale, Quaternion.identity);
                         ob.transform.parent = parent_transform.transform;
                     }
                 }
@@ -775,7 +775,7 @@ public class tmxMapReader : MonoBehaviour {
     /// </summary>
     public GameObject SpawnObjectInMap(GameObject prefab, int r, int c, Transform parent = null)
     {
-        var ob = (GameObject)Instantiate(prefab, -new Vector3(-(r) * PrefabXSize, (c) * PrefabYSize, 0) * mapScale + this.startPosToRender.position + new Vector3(0, this.PrefabYSize / 2, 0) * mapScale, Quaternion.identity);
+        var ob = Instantiate(prefab, -new Vector3(-(r) * PrefabXSize, (c) * PrefabYSize, 0) * mapScale + this.startPosToRender.position + new Vector3(0, this.PrefabYSize / 2, 0) * mapScale, Quaternion.identity);
         if (parent !=null)
         {
             ob.transform.parent = parent;
