@@ -223,13 +223,13 @@ public class tmxMapReader : MonoBehaviour {
 	}
 	#endregion
 	/// <summary>
-	/// The argument is XML text, not a file path. Returns an empty string on success. On a bad
-	/// layer it returns a message, and later layers, object groups and mapRect are then skipped.
+	/// Returns an empty string on success. On a bad layer it returns a message, and later layers,
+	/// object groups and mapRect are then skipped.
 	/// </summary>
-	private string ImportTMX(string path)
+	private string ImportTMX(string tmxText)
 	{
         XmlDocument xml = new XmlDocument();
-        xml.LoadXml(path);
+        xml.LoadXml(tmxText);
 	    XmlNode mapNode = xml.SelectSingleNode("map");
 		width = ReadIntAttribute (mapNode, "width");
 		height = ReadIntAttribute (mapNode, "height");
@@ -407,15 +407,13 @@ public class tmxMapReader : MonoBehaviour {
             return;
         }
         
-        var paths = objectsNodes.Count;
-        var mpolygonShape = this.TilePolygon;
-        mpolygonShape.pathCount = paths;
+        this.TilePolygon.pathCount = objectsNodes.Count;
 
-        var cout = -1;
+        var pathIndex = -1;
 
         foreach (XmlNode objectNode in objectsNodes)
         {
-            cout += 1;
+            pathIndex += 1;
             var inputObject = new ObjectData();
             int x = 0;
             int y = 0;
@@ -455,7 +453,7 @@ public class tmxMapReader : MonoBehaviour {
                                 this.startPosToRender.position.y + PrefabYSize*mapScale/2));
                         }
 
-                        mpolygonShape.SetPath(cout, pathPoints.ToArray());
+                        this.TilePolygon.SetPath(pathIndex, pathPoints.ToArray());
                     }
 	            }
 	        }
@@ -527,8 +525,8 @@ public class tmxMapReader : MonoBehaviour {
             this.MapObjectDictionary.TryGetValue(mapBuild.layerName, out ogData);
             if (ogData != null)
             {
-                var parent_transform = new GameObject(mapBuild.layerName);
-                parent_transform.transform.parent = this.startPosToRender;
+                var parentObject = new GameObject(mapBuild.layerName);
+                parentObject.transform.parent = this.startPosToRender;
 
                 // The prefab table is rebuilt per building, and only when it has perObject
                 // entries. Dictionary.Add throws if two entries share an objectName.
@@ -562,7 +560,7 @@ public class tmxMapReader : MonoBehaviour {
                             // Integer division gives the cell: x 130 with MapXSize 40 gives column
                             // 3.
                             objectLoadTemp = SpawnObjectInMap(mapBuild.prefab, od.x / (int)this.MapXSize,
-            od.y / (int)this.MapYSize, parent_transform.transform);
+            od.y / (int)this.MapYSize, parentObject.transform);
                             if (objectLoadTemp != null)
                             {
                                 objectLoadTemp.name = od.name + " size " + od.widthByCell + "-" + od.heightByCell;
@@ -598,7 +596,7 @@ public class tmxMapReader : MonoBehaviour {
                             if (prefab != null)
                             {
                                 objectLoadTemp = SpawnObjectInMap(prefab, od.x / (int)this.MapXSize,
-                                    od.y / (int)this.MapYSize, parent_transform.transform);
+                                    od.y / (int)this.MapYSize, parentObject.transform);
 
                                 if (objectLoadTemp != null)
                                 {
@@ -647,7 +645,7 @@ public class tmxMapReader : MonoBehaviour {
                                 Debug.Log(od.widthByCell + "-" + od.heightByCell);
                                 Debug.Log(od.x + "-" + od.y);
                                 string ddirection = string.Empty;
-                                float ddisntance = 0;
+                                float ddelay = 0;
                                 if (od.propertyNodeList != null)
                                 {
                                     foreach (XmlNode pNode in od.propertyNodeList)
@@ -662,7 +660,7 @@ public class tmxMapReader : MonoBehaviour {
                                         {
                                             // Parsed with the invariant culture, so the value uses "."
                                             // as the decimal point.
-                                            ddisntance = float.Parse(pValue, NumberFormatInfo.InvariantInfo);
+                                            ddelay = float.Parse(pValue, NumberFormatInfo.InvariantInfo);
                                         }
                                     }
                                 }
@@ -682,7 +680,7 @@ public class tmxMapReader : MonoBehaviour {
 
                                 objectLoadTemp.transform.position -= new Vector3(this.PrefabXSize*mapScale/2, 0, 0);
                                 
-                                objectLoadTemp.GetComponent<ItemMap_DThornRay>().Ini(ddirection, ddisntance);
+                                objectLoadTemp.GetComponent<ItemMap_DThornRay>().Ini(ddirection, ddelay);
                             }
 
                             if (od.name == "Thorn" || od.name == "Pumper" || od.name == "Deflater" || od.name == "JumpPower" || od.name == "GravityPower")
@@ -748,8 +746,8 @@ public class tmxMapReader : MonoBehaviour {
 
             if (proxy != null)
             {
-                var parent_transform = new GameObject(mapBuild.layerName);
-                parent_transform.transform.parent = this.startPosToRender;
+                var parentObject = new GameObject(mapBuild.layerName);
+                parentObject.transform.parent = this.startPosToRender;
 
                 for (int i = 0; i < proxy.tiles.Length; i++)
                 {
@@ -762,7 +760,7 @@ public class tmxMapReader : MonoBehaviour {
                         int c = i%width;
 
                         var ob = Instantiate(mapBuild.prefab, -new Vector3(-(c)*PrefabXSize, (r)*PrefabYSize, 0)*mapScale + startPosToRender.position + new Vector3(0, PrefabYSize/2, 0)*mapScale, Quaternion.identity);
-                        ob.transform.parent = parent_transform.transform;
+                        ob.transform.parent = parentObject.transform;
                     }
                 }
             }
