@@ -4,7 +4,7 @@ using UnityEngine;
 /// Moves the respawn point here and gives 500 points on each entry; the sound plays only once.
 /// </summary>
 public class ItemMapCheckPoint : ItemMapInterface {
-	private bool ft;
+	private bool isSoundPlayed;
 	public override void OnPlayerEnterEvent(GameObject player){
 		base.OnPlayerEnterEvent (player);
 		GamePlayManager.Instance.currentCheckPoint = transform.position;
@@ -13,9 +13,9 @@ public class ItemMapCheckPoint : ItemMapInterface {
 		GameEvent.OnPlayerStatusChange.Instance.LifeAdd = 0;
 		GameEvent.OnPlayerStatusChange.Instance.ScoreAdd = 500;
 		GameUtils.RaiseMessage (GameEvent.OnPlayerStatusChange.Instance);
-		if (!ft) {
+		if (!isSoundPlayed) {
 			PlayMySound ();
-			ft = true;
+			isSoundPlayed = true;
 		}
 	}
 	public override void OnPlayerStayEvent(UnityEngine.GameObject player){

@@ -13,7 +13,7 @@ public class ItemMapGate : ItemMapInterface {
 
 	private float gatePercent= 1;
 
-	private bool ft;
+	private bool isSoundPlayed;
 	// Use this for initialization
 	void Start () {
 		myrender = GetComponent<SpriteRenderer> ();
@@ -54,9 +54,9 @@ public class ItemMapGate : ItemMapInterface {
 		base.OnPlayerEnterEvent (player);
 		// Touches before opening do nothing; after it, every entry calls WinGame.
 		if (myColl.isTrigger) {
-			if (!ft) {
+			if (!isSoundPlayed) {
 				PlayMySound ();
-				ft = true;
+				isSoundPlayed = true;
 			}
 			GamePlayManager.Instance.WinGame ();
 		}

@@ -317,8 +317,6 @@ public class UIHome : MonoBehaviour
         Social.ShowLeaderboardUI();
     }
 
-    static Action<bool> awu;
-
     public void OnUnlockAllLevel()
     {
         // Sets the unlock level to 11 and refreshes every level button to match.
