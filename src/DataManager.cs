@@ -308,8 +308,7 @@ public class DataManager
     public static void MinusCoin(int coin)
     {
         // There is no check that the balance covers coin; the caller must do it.
-        int newCoin = GetCoin();
-        PlayerPrefs.SetInt(COIN, newCoin - coin);
+        PlayerPrefs.SetInt(COIN, GetCoin() - coin);
         PlayerPrefs.Save();
     }
 

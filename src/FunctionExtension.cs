@@ -26,15 +26,11 @@ public static class FunctionExtension
     /// </summary>
     public static void SetAlpha(this UnityEngine.UI.Image image,float alpha)
     {
-        var temp = new Color(image.color.r, image.color.g, image.color.b, alpha);
-
-        image.color = temp;
+        image.color = new Color(image.color.r, image.color.g, image.color.b, alpha);
     }
     public static void SetAlpha(this SpriteRenderer render, float alpha)
     {
-        var temp = new Color(render.color.r, render.color.g, render.color.b, alpha);
-
-        render.color = temp;
+        render.color = new Color(render.color.r, render.color.g, render.color.b, alpha);
     }
 
     //Random a list;

@@ -8,7 +8,6 @@ public class Joker2XUtils {
 	/// </summary>
 	public static string FormatChip(int chip)
 	{
-		int K = 1000;
 		int M = 1000000;
 		string s = string.Empty;
 		
