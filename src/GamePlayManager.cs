@@ -264,7 +264,7 @@ public class GamePlayManager : MonoBehaviour {
 		SpeedProcessBar.gameObject.SetActive (false);
 	}
 	//-------------------------------------
-	#endregion `
+	#endregion
 
 	IEnumerator DoFailGame()
 	{

@@ -343,7 +343,7 @@ public class MainCharacterController : MonoBehaviour
 
         if (!isGrounded)
         {
-            myBody.angularVelocity = 500;
+            myBody.angularVelocity = maxAngularVelocity;
         }
     }
 
@@ -362,7 +362,7 @@ public class MainCharacterController : MonoBehaviour
 
         if (!isGrounded)
         {
-            myBody.angularVelocity = -500;
+            myBody.angularVelocity = -maxAngularVelocity;
         }
     }
 
@@ -470,9 +470,9 @@ public class MainCharacterController : MonoBehaviour
         myBody.AddForce(force);
     }
 
-    public void setStatus(PlayerStatus stt)
+    public void setStatus(PlayerStatus status)
     {
-        playerStatus = stt;
+        playerStatus = status;
     }
 
     public void setSize(PlayerSize size)
