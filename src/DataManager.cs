@@ -133,23 +133,23 @@ public class DataManager
         }
         var json = SimpleJSON.JSON.Parse(PlayerPrefs.GetString(CACHED_ADS));
 
-        JSONArray a = json["_embedded"]["apps"].AsArray;
+        JSONArray apps = json["_embedded"]["apps"].AsArray;
         List<AppInfo> listAppInfo = new List<AppInfo>();
 
-        for (int i = 0; i < a.Count; i++)
+        for (int i = 0; i < apps.Count; i++)
         {
             listAppInfo.Add(new AppInfo()
             {
-                Id = (string)a[i]["id"],
-                AppId = (string)a[i]["appId"],
-                PackageName = (string)a[i]["packageName"],
-                Description = (string)a[i]["description"],
-                IconURL = (string)a[i]["icon"],
-                Name = (string)a[i]["name"],
-                URL = (string)a[i]["url"],
-                Display_App = (string)a[i]["displayApp"],
-                zOrder=int.Parse((string)a[i]["zorder"]),
-				Gold= int.Parse((string)a[i]["gold"])
+                Id = (string)apps[i]["id"],
+                AppId = (string)apps[i]["appId"],
+                PackageName = (string)apps[i]["packageName"],
+                Description = (string)apps[i]["description"],
+                IconURL = (string)apps[i]["icon"],
+                Name = (string)apps[i]["name"],
+                URL = (string)apps[i]["url"],
+                Display_App = (string)apps[i]["displayApp"],
+                zOrder=int.Parse((string)apps[i]["zorder"]),
+				Gold= int.Parse((string)apps[i]["gold"])
                
             });
         }

@@ -21,16 +21,16 @@ public class ResoucesManager : MonoBehaviour
 
         for (var i = 0; i < tree.Count; i++)
         {
-            string e = tree[i].Value;
+            string ballName = tree[i].Value;
             // The dictionaries are static and survive scene loads, so this check stops a second
             // Awake from adding duplicate keys.
-            if (!spriteDict.ContainsKey(e + "_1"))
+            if (!spriteDict.ContainsKey(ballName + "_1"))
             {
                 // Resources.Load returns null for a missing sprite, and that null is stored as the
                 // value.
-                spriteDict.Add(e + "_1", Resources.Load<Sprite>("RollingBounder/Balls/" + e + "_1"));
-                spriteDict.Add(e + "_2", Resources.Load<Sprite>("RollingBounder/Balls/" + e + "_2"));
-                ballDic.Add(e);
+                spriteDict.Add(ballName + "_1", Resources.Load<Sprite>("RollingBounder/Balls/" + ballName + "_1"));
+                spriteDict.Add(ballName + "_2", Resources.Load<Sprite>("RollingBounder/Balls/" + ballName + "_2"));
+                ballDic.Add(ballName);
             }
         }
 

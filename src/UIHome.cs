@@ -323,9 +323,9 @@ public class UIHome : MonoBehaviour
         SingletonClass<GameData>.Instance.CurrentUnlockLevel = 11;
         var bts = FindObjectsOfType(typeof(ButtonLevelSelect)) as ButtonLevelSelect[];
 
-        foreach (var i in bts)
+        foreach (var button in bts)
         {
-            i.LoadButton();
+            button.LoadButton();
         }
     }
 
@@ -339,9 +339,9 @@ public class UIHome : MonoBehaviour
         SingletonClass<GameData>.Instance.CurrentUnlockLevel = 1;
         var bts = FindObjectsOfType(typeof(ButtonLevelSelect)) as ButtonLevelSelect[];
 
-        foreach (var i in bts)
+        foreach (var button in bts)
         {
-            i.LoadButton();
+            button.LoadButton();
         }
     }
 
