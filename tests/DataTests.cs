@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Section 3/4 and J19/J20 parts that need no scene: stores, helpers, the level encryption.
+/// What needs no scene: stores, helpers, the level encryption.
 /// </summary>
 public class DataTests
 {

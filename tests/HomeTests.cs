@@ -27,7 +27,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J1_LoadingMovesOnToMain()
+    public void LoadingMovesOnToMain()
     {
         TestHost.Start();
         Assert.Equal("Loading", Engine.CurrentScene);
@@ -36,7 +36,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J9_OpeningSignsInFetchesFlagsAndAdsAndKicksTheBall()
+    public void OpeningSignsInFetchesFlagsAndAdsAndKicksTheBall()
     {
         TestHost.Start();
         string log = TestHost.Output(() =>
@@ -68,7 +68,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J10_LevelSelectPagesAndKeepsThePage()
+    public void LevelSelectPagesAndKeepsThePage()
     {
         TestHost.Start();
         PlayerPrefs.SetInt(PageKey, 99);
@@ -102,7 +102,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J11_LevelButtonsShowProgress()
+    public void LevelButtonsShowProgress()
     {
         TestHost.Start();
         var data = SingletonClass<GameData>.Instance;
@@ -128,7 +128,7 @@ public class HomeTests
     }
 
     [Fact]
-    public void J12_OtherButtonsAndEscape()
+    public void OtherButtonsAndEscape()
     {
         TestHost.Start();
         Home();

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The endless scene `main`: J2-J8 and its J19 calls, driven through the Player's commands.</summary>
+/// <summary>The endless scene `main`, and the public calls of its controllers, driven through the Player's commands.</summary>
 public class MainTests
 {
     static string Run(params string[] lines)
@@ -64,7 +64,7 @@ public class MainTests
     }
 
     [Fact]
-    public void J2_MenuShowsScoreCoinsAndMusicToggleLasts()
+    public void MenuShowsScoreCoinsAndMusicToggleLasts()
     {
         var prefs = Path.Combine(Path.GetTempPath(), "bounce-main-" + Guid.NewGuid().ToString("N") + ".txt");
         PlayerPrefs.DeleteAll();
@@ -86,7 +86,7 @@ public class MainTests
     }
 
     [Fact]
-    public void J3_RunStreamsTheMapAndRecyclesIt()
+    public void RunStreamsTheMapAndRecyclesIt()
     {
         Menu("ball2");
         Run("click Start", "frames 30");
@@ -109,7 +109,7 @@ public class MainTests
     }
 
     [Fact]
-    public void J3_TapJumpsHeldTapHigherAndReleaseEndsTheHold()
+    public void TapJumpsHeldTapHigherAndReleaseEndsTheHold()
     {
         float rest = 1.82f;
         float small = Peak("tap 1");
@@ -121,7 +121,7 @@ public class MainTests
     }
 
     [Fact]
-    public void J4_GiantBreaksObstaclesUntilNormalTransformer()
+    public void GiantBreaksObstaclesUntilNormalTransformer()
     {
         var output = Go();
         Put("GiantTransformer", 1, 2);
@@ -142,7 +142,7 @@ public class MainTests
     }
 
     [Fact]
-    public void J5_CoinTouchedIsCountedAndStored()
+    public void CoinTouchedIsCountedAndStored()
     {
         Go();
         int coins = PlayerPrefs.GetInt("COIN", 10);
@@ -156,7 +156,7 @@ public class MainTests
     }
 
     [Fact]
-    public void J6_DeathKeepsHighScoreAndRestarts()
+    public void DeathKeepsHighScoreAndRestarts()
     {
         Go();
         Run("frames 40");
@@ -178,7 +178,7 @@ public class MainTests
     }
 
     [Fact]
-    public void J7_PauseResumeMenuAndEscape()
+    public void PauseResumeMenuAndEscape()
     {
         Go();
         var music = MusicManager.Instance.GetComponents<AudioSource>().First(s => s.loop);
@@ -207,7 +207,7 @@ public class MainTests
     }
 
     [Fact]
-    public void J8_SpinInventoryLeaderboard()
+    public void SpinInventoryLeaderboard()
     {
         Menu();
         Run("click Spin");
@@ -222,7 +222,7 @@ public class MainTests
     }
 
     [Fact]
-    public void J19_TutorialGuidesRecycleConditionAndRestartUI()
+    public void TutorialGuidesRecycleConditionAndRestartUI()
     {
         Go();
         var gc = GameController.Instance;

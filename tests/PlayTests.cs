@@ -101,7 +101,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J13_LevelsBuildTilesObjectsAndHeader()
+    public void LevelsBuildTilesObjectsAndHeader()
     {
         // xml: 65 ground tiles; the StartPoint's size; two upright rings.
         Open(1);
@@ -143,7 +143,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J14_BallRollsJumpsStandsFloatsAndIsFollowed()
+    public void BallRollsJumpsStandsFloatsAndIsFollowed()
     {
         Open(1);
         F(60);
@@ -184,7 +184,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J15_RingsGateCheckpointLifeThorn()
+    public void RingsGateCheckpointLifeThorn()
     {
         Open(1);
         Host.Exec("key RightArrow 100");
@@ -225,7 +225,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J15_SpeedSizeBuffsWearOffAndDThornsSlide()
+    public void SpeedSizeBuffsWearOffAndDThornsSlide()
     {
         Open(2);
         Put(4, -6.5f);
@@ -277,7 +277,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J16_WinKeepsProgressCountsScoreAndNextOpensTheNextLevel()
+    public void WinKeepsProgressCountsScoreAndNextOpensTheNextLevel()
     {
         Open(1);
         var ads = Singleton<AdmobAds>.Instance;
@@ -312,7 +312,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J17_LastLifeOpensTheFailPanelAndRebornRespawns()
+    public void LastLifeOpensTheFailPanelAndRebornRespawns()
     {
         // Three deaths on the thorn: the last life gone opens the fail panel; Reborn gives one back at the checkpoint.
         Open(1);
@@ -337,7 +337,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J18_CameraScaleOptimusReplayTweenSoundAndAutoThorn()
+    public void CameraScaleOptimusReplayTweenSoundAndAutoThorn()
     {
         TestHost.Start();
         Screen.width = 1024;
@@ -369,7 +369,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void J19_ControlsAndMapQueries()
+    public void ControlsAndMapQueries()
     {
         Open(1);
         F(60);
