@@ -483,17 +483,17 @@ public class tmxMapReader : MonoBehaviour {
     private byte[] ZlibInflate(byte[] data)
     {
         MemoryStream memStream;
-        byte[] deflatedBytes;
+        byte[] inflatedBytes;
         memStream = new MemoryStream();
 
         object zstream = Activator.CreateInstance(zlibType, new object[] { memStream });
 
         BindingFlags allMethods = BindingFlags.InvokeMethod;
         zlibType.InvokeMember("Write", allMethods, null, zstream, new object[] { data, 0, data.Length });
-        deflatedBytes = memStream.ToArray();
+        inflatedBytes = memStream.ToArray();
 
         zlibType.InvokeMember("Close", allMethods, null, zstream, null);
-        return deflatedBytes;
+        return inflatedBytes;
     }
 
     /// <summary>
