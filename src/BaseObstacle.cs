@@ -22,7 +22,7 @@ public class BaseObstacle : MonoBehaviour
     }
     protected virtual void OnTriggerEnter2D(Collider2D collider)
     {
-        if (collider.gameObject.tag == "Player" && BaseCharacterController.Instance.GiantState)
+        if (collider.gameObject.tag == GameConfig.TagManager.Player && BaseCharacterController.Instance.GiantState)
         {
             // Only blocks whose local y is above 1 break when the giant player touches them.
             if (transform.localPosition.y > 1)
