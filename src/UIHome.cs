@@ -3,7 +3,6 @@ using System.Collections;
 using DG.Tweening;
 using UnityEngine.UI;
 using SimpleJSON;
-using System;
 
 /// <summary>
 /// Home screen: main panel, level select panel with paged level groups, quit dialog and remote
